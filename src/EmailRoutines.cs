@@ -1,0 +1,76 @@
+using System;
+using System.Net.Cache;
+using System.Net.Mail;
+using System.Text;
+
+namespace DraneLia
+{
+    public class EmailRoutines
+    {
+        public static void SendEmailSupport(string name, string email, string contact, string subjectLine, string message)
+        {
+            string emailHost = "mail.sender.example";
+            int emailPort = 25;
+            string emailUsername = "support@sender.example";
+            string emailPassword = "YOUR_SMTP_PASSWORD";
+
+            string emailFromAddress = emailUsername; //Sender e-mail address.
+            string emailFromDisplayName = DraneLia.Properties.Settings.Default.DisplayName;
+
+            try
+            {
+                //Create SMTP client
+                System.Net.Mail.SmtpClient emailClient = new System.Net.Mail.SmtpClient();
+                emailClient.Host = emailHost;
+                
+                emailClient.DeliveryMethod = System.Net.Mail.SmtpDeliveryMethod.Network;
+                emailClient.Port = emailPort;
+                emailClient.Credentials = new System.Net.NetworkCredential(emailUsername, emailPassword);
+
+                //Specify senders e-mail address.
+                System.Net.Mail.MailAddress emailFrom = new System.Net.Mail.MailAddress(emailFromAddress, emailFromDisplayName);
+
+                StringBuilder sb = new StringBuilder();
+                
+                sb.AppendLine("<html><body>");
+
+                sb.AppendLine("Hi Support");
+                sb.AppendLine("<br>");
+                sb.AppendLine("<br>");
+                sb.AppendLine("I require support on the DraneLia, see my request below");
+                sb.AppendLine("<br>");
+                sb.AppendLine("<br>");
+                sb.AppendLine(message);
+                sb.AppendLine("<br>");
+                sb.AppendLine("<br>");
+                sb.AppendLine("Kind Regards");
+                sb.AppendLine("<br>");
+                sb.AppendLine(emailFromDisplayName);
+                sb.AppendLine("</body></html>");
+
+                MailMessage msg = new MailMessage();
+                msg.From = emailFrom;
+                msg.To.Add("support@helpdesk.example");
+                msg.SubjectEncoding = Encoding.UTF8;
+                msg.BodyEncoding = Encoding.UTF8;
+                msg.IsBodyHtml = true;
+                msg.Subject = subjectLine;
+                msg.Body = sb.ToString();
+
+                try
+                {
+                    //Send Message
+                    emailClient.Send(msg);
+                }
+                catch (Exception e)
+                {
+                    Globals.RaiseException(null, e);
+                }
+            }
+            catch (Exception e)
+            {
+                Globals.RaiseException(null, e);
+            }
+        }
+    }
+}
