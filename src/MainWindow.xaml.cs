@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using RestSharp;
-using DraneLia.Classes;
 using DraneLia.Controls;
 using System;
 using System.Diagnostics;
@@ -9,7 +8,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using static DraneLia.WebAPICall;
 using DraneLia.Properties;
 
 namespace DraneLia;
@@ -443,24 +441,5 @@ public partial class MainWindow : Window
             this.buttonUpdate.Visibility = Visibility.Hidden;
         }
     }
-    /// <summary>
-    /// Index 0 shows the free-text "other" fund fields. Any other index, including -1 for no
-    /// selection, collapses them.
-    /// </summary>
-    private void cbSearchMedicalFund_SelectionChanged(object sender, SelectionChangedEventArgs e)
-    {
-        if (cbSearchMedicalFund.SelectedIndex == 0)
-        {
-            lblSearchMedicalFundOther.Visibility = Visibility.Visible;
-            txtSearchOtherMedicalFund.Visibility = Visibility.Visible;
-        }
-        else
-        {
-            lblSearchMedicalFundOther.Visibility = Visibility.Collapsed;
-            txtSearchOtherMedicalFund.Visibility = Visibility.Collapsed;
-        }
-
-    }
-
     #endregion Private Methods
 }

@@ -7,7 +7,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Net;
 using System.Text;
-using System.Windows;
 
 
 namespace DraneLia

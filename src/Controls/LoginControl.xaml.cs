@@ -61,8 +61,8 @@ namespace DraneLia.Controls
 
 		private void ButtonCancel_Click(object sender, RoutedEventArgs e)
 		{
-			// Cancel is reported through LoggedIn as Closed.
-			this.LoggedIn?.Invoke(sender, new LoginEventArgs(eLoginResult.Closed));
+			// Cancel is reported through LoggedIn as Cancel, which shuts the program down.
+			this.LoggedIn?.Invoke(sender, new LoginEventArgs(eLoginResult.Cancel));
 		}
 
 		private void btnLogin_Click(object sender, RoutedEventArgs e)
