@@ -9,8 +9,8 @@ namespace DraneLia
     {
         public static void SendEmailSupport(string name, string email, string contact, string subjectLine, string message)
         {
-            string emailHost = "mail.sender.example";
-            int emailPort = 25;
+            string emailHost = DraneLia.Properties.Settings.Default.EmailHost;
+            int emailPort = DraneLia.Properties.Settings.Default.EmailPort;
             string emailUsername = "support@sender.example";
             string emailPassword = "YOUR_SMTP_PASSWORD";
 

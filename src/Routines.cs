@@ -507,7 +507,7 @@ namespace DraneLia
         {
             try
             {
-                string RemoteFileName = $"https://www.profiles.example/Handlers/GetUserProfileThumbnail.ashx?userID={userID.ToString()}";
+                string RemoteFileName = $"{Properties.Settings.Default.ProfilePictureURL}/Handlers/GetUserProfileThumbnail.ashx?userID={userID.ToString()}";
 
                 using (WebClient webClient = new WebClient())
                 {

@@ -186,5 +186,32 @@ namespace DraneLia.Properties {
                 return ((string)(this["ClientURL"]));
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("mail.sender.example")]
+        public string EmailHost {
+            get {
+                return ((string)(this["EmailHost"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("25")]
+        public int EmailPort {
+            get {
+                return ((int)(this["EmailPort"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://www.profiles.example")]
+        public string ProfilePictureURL {
+            get {
+                return ((string)(this["ProfilePictureURL"]));
+            }
+        }
     }
 }
