@@ -11,8 +11,8 @@ namespace DraneLia
         {
             string emailHost = DraneLia.Properties.Settings.Default.EmailHost;
             int emailPort = DraneLia.Properties.Settings.Default.EmailPort;
-            string emailUsername = "support@sender.example";
-            string emailPassword = "YOUR_SMTP_PASSWORD";
+            string emailUsername = DraneLia.Properties.Settings.Default.EmailUsername;
+            string emailPassword = DraneLia.Properties.Settings.Default.EmailPassword;
 
             string emailFromAddress = emailUsername; //Sender e-mail address.
             string emailFromDisplayName = DraneLia.Properties.Settings.Default.DisplayName;
@@ -20,7 +20,7 @@ namespace DraneLia
             try
             {
                 //Create SMTP client
-                System.Net.Mail.SmtpClient emailClient = new System.Net.Mail.SmtpClient();
+                using System.Net.Mail.SmtpClient emailClient = new System.Net.Mail.SmtpClient();
                 emailClient.Host = emailHost;
                 
                 emailClient.DeliveryMethod = System.Net.Mail.SmtpDeliveryMethod.Network;
@@ -43,12 +43,19 @@ namespace DraneLia
                 sb.AppendLine(message);
                 sb.AppendLine("<br>");
                 sb.AppendLine("<br>");
+                sb.AppendLine("Name: " + name);
+                sb.AppendLine("<br>");
+                sb.AppendLine("E-mail: " + email);
+                sb.AppendLine("<br>");
+                sb.AppendLine("Contact: " + contact);
+                sb.AppendLine("<br>");
+                sb.AppendLine("<br>");
                 sb.AppendLine("Kind Regards");
                 sb.AppendLine("<br>");
                 sb.AppendLine(emailFromDisplayName);
                 sb.AppendLine("</body></html>");
 
-                MailMessage msg = new MailMessage();
+                using MailMessage msg = new MailMessage();
                 msg.From = emailFrom;
                 msg.To.Add("support@helpdesk.example");
                 msg.SubjectEncoding = Encoding.UTF8;

@@ -24,7 +24,7 @@ namespace DraneLia
                     file_string.AppendLine(string.Format("{0}|{1}|{2}|{3}|{4}|{5}|{6}|{7}|", item.FileType, DateTime.Now.ToString(), item.RowID, item.SheetName, item.DataGroup, item.Label, item.Value, item.Location));
                 }
 
-                var plainTextBytes = Encoding.ASCII.GetBytes(file_string.ToString());
+                var plainTextBytes = Encoding.UTF8.GetBytes(file_string.ToString());
                 string imageData = Convert.ToBase64String(plainTextBytes, 0, plainTextBytes.Length);
 
                 var client = new RestClient($"{Globals.ClientURL}/wapi/User/SubmitStagingFileISC");
@@ -62,7 +62,7 @@ namespace DraneLia
                     file_string.AppendLine(string.Format("{0}|{1}|{2}|{3}|{4}|{5}|{6}|{7}|", item.FileType, DateTime.Now.ToString(), item.RowID, item.SheetName, item.DataGroup, item.Label, item.Value, item.Location));
                 }
 
-                var plainTextBytes = Encoding.ASCII.GetBytes(file_string.ToString());
+                var plainTextBytes = Encoding.UTF8.GetBytes(file_string.ToString());
                 string imageData = Convert.ToBase64String(plainTextBytes, 0, plainTextBytes.Length);
 
                 var client = new RestClient($"{Globals.ClientURL}/wapi/User/SubmitStagingFileInvoice");
@@ -100,7 +100,7 @@ namespace DraneLia
                     file_string.AppendLine(string.Format("{0}|{1}|{2}|{3}|{4}|{5}|{6}|{7}|", "CaseFile", DateTime.Now.ToString(), item.RowID, item.SheetName, item.DataGroup, item.Label, item.Value, ""));
                 }
 
-                var plainTextBytes = Encoding.ASCII.GetBytes(file_string.ToString());
+                var plainTextBytes = Encoding.UTF8.GetBytes(file_string.ToString());
                 string imageData = Convert.ToBase64String(plainTextBytes, 0, plainTextBytes.Length);
 
                 var client = new RestClient($"{Globals.ClientURL}/wapi/User/SubmitStagingFile");
@@ -115,7 +115,7 @@ namespace DraneLia
                 var result = client.Execute(request);
                 string json = result.Content;
                 
-                return true;
+                return result.StatusCode == HttpStatusCode.OK;
             }
             catch (Exception)
             {
@@ -134,7 +134,7 @@ namespace DraneLia
                     file_string.AppendLine(string.Format("{0}|{1}|{2}|{3}|{4}|{5}|{6}|{7}|", "CaseFile", DateTime.Now.ToString(), item.RowID, item.SheetName, item.DataGroup, item.Label, item.Value, item.Location));
                 }
 
-                var plainTextBytes = Encoding.ASCII.GetBytes(file_string.ToString());
+                var plainTextBytes = Encoding.UTF8.GetBytes(file_string.ToString());
                 string imageData = Convert.ToBase64String(plainTextBytes, 0, plainTextBytes.Length);
 
                 var client = new RestClient($"{Globals.ClientURL}/wapi/User/SubmitStagingFileError");
@@ -149,7 +149,7 @@ namespace DraneLia
                 var result = client.Execute(request);
                 string json = result.Content;
 
-                return true;
+                return result.StatusCode == HttpStatusCode.OK;
             }
             catch (Exception)
             {
@@ -266,7 +266,7 @@ namespace DraneLia
         {
             try
             {
-                var client = new RestClient($"{Globals.ClientURL}/wapi/Patients/PatientLookup?patientName={PatientName}&patientDOB={PatientDOB}&subscriberID={SubscriberID}");
+                var client = new RestClient($"{Globals.ClientURL}/wapi/Patients/PatientLookup?patientName={Uri.EscapeDataString(PatientName)}&patientDOB={PatientDOB}&subscriberID={SubscriberID}");
 
                 var request = new RestRequest(Method.GET);
                 request.RequestFormat = DataFormat.Json;
@@ -435,8 +435,8 @@ namespace DraneLia
                 var request = new RestRequest(Method.POST);
 
                 request.AddHeader("X-Token-Key", "YOUR_API_TOKEN");
-                request.AddQueryParameter("Username", username);
-                request.AddQueryParameter("Password", password);
+                request.AddParameter("Username", username);
+                request.AddParameter("Password", password);
 
                 var result = client.Execute(request);
                 string json = result.Content;
@@ -525,7 +525,7 @@ namespace DraneLia
 
         public static void OpenUrl(string url)
         {
-            Process process = new Process();
+            using Process process = new Process();
 
             try
             {
@@ -543,7 +543,7 @@ namespace DraneLia
         {
             try
             {
-                var client = new RestClient($"{Globals.ClientURL}/wapi/Patients/GetSingle?UserID=1&PatientID={patientID}");
+                var client = new RestClient($"{Globals.ClientURL}/wapi/Patients/GetSingle?UserID={Properties.Settings.Default.UserID}&PatientID={patientID}");
 
                 var request = new RestRequest(Method.GET);
                 request.AddHeader("X-Token-Key", "YOUR_API_TOKEN");
@@ -585,7 +585,7 @@ namespace DraneLia
         {
             try
             {
-                var client = new RestClient($"{Globals.ClientURL}/wapi/PNP/LookupPNP?search={search}");
+                var client = new RestClient($"{Globals.ClientURL}/wapi/PNP/LookupPNP?search={Uri.EscapeDataString(search)}");
 
                 var request = new RestRequest(Method.POST);
                 request.AddHeader("X-Token-Key", "YOUR_API_TOKEN");

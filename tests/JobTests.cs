@@ -96,12 +96,18 @@ namespace DraneLia.Tests
             Assert.Equal("Dlamini", Routines.GetPatient(patient.PatientID).LastName);
 
             string name = "000000N_Manual_AssGPN_" + Guid.NewGuid().ToString("N");
-            var lines = new List<ManualFile> { new ManualFile { RowID = 4, SheetName = "Header", DataGroup = "Assessment", Label = "PatientSurname", Value = "DLAMINI" } };
+            var lines = new List<ManualFile>
+            {
+                new ManualFile { RowID = 4, SheetName = "Header", DataGroup = "Assessment", Label = "PatientSurname", Value = "DLAMINI" },
+                new ManualFile { RowID = 3, SheetName = "Header", DataGroup = "Assessment", Label = "PatientName", Value = "MARÍA JOSÉ" },
+            };
             Assert.True(Routines.ImportManualFile(lines, name));
 
             var kept = this.standIns.Service.StagingFiles.Single(f => f["FileName"].ToString() == name + ".fenbedex");
             Assert.StartsWith("CaseFile|", kept["Lines"].ToString());
             Assert.Contains("|4|Header|Assessment|PatientSurname|DLAMINI||", kept["Lines"].ToString());
+            // Accented letters arrive as they were typed.
+            Assert.Contains("|3|Header|Assessment|PatientName|MARÍA JOSÉ||", kept["Lines"].ToString());
         }
 
         [Fact]
@@ -143,6 +149,10 @@ namespace DraneLia.Tests
             string body = Encoding.UTF8.GetString(Convert.FromBase64String(string.Concat(message.SkipWhile(line => line != ""))));
             Assert.Contains("Subject: Upload fails", message);
             Assert.Contains("The ISC upload says File Process Failed.", body);
+            // Support can tell who asked and how to reach them.
+            Assert.Contains("Anna Botha", body);
+            Assert.Contains("anna.botha@clinic.example", body);
+            Assert.Contains("0821234567", body);
         }
 
         [Fact]
@@ -182,6 +192,8 @@ namespace DraneLia.Tests
                 this.standIns.PointAt("http://127.0.0.1:" + StandIns.FreePort());
 
                 Assert.False(Routines.ImportISCFile(Lines("CaseFile"), "000000N_unsent"));
+                Assert.False(Routines.ImportManualFile(new List<ManualFile> { new ManualFile { RowID = 4, Value = "DLAMINI" } }, "000000N_unsent"));
+                Assert.False(Routines.ImportExceptions(new List<ErrorFile> { new ErrorFile { Value = "0", Location = "File Corrupt" } }, "000000N_unsent.xlsm"));
                 Assert.False(Routines.DownloadProfilePicture(Guid.NewGuid(), "unsent.png"));
                 Assert.IsType<WebException>(raised);
             }

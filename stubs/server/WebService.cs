@@ -2,6 +2,7 @@
 // picture handler, answered from data.json beside it and from the files it has been sent.
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -84,7 +85,8 @@ namespace StandIn
             switch (path)
             {
                 case "/wapi/user/login":
-                    answer = WithoutPassword(this.Table("Users").FirstOrDefault(u => Is(u, "Username", query["Username"]) && Text(u, "Password") == query["Password"]));
+                    var login = Form(context.Request);
+                    answer = WithoutPassword(this.Table("Users").FirstOrDefault(u => Is(u, "Username", login["Username"]) && Text(u, "Password") == login["Password"]));
                     break;
                 case "/wapi/user/reloaduser":
                     answer = WithoutPassword(this.Table("Users").FirstOrDefault(u => Is(u, "UserID", query["UserID"])));
@@ -168,22 +170,17 @@ namespace StandIn
 
         /// <summary>
         /// Keeps a file sent as the form fields UserID, FileName and FileBytes (base64 of the
-        /// pipe-delimited lines). Its type is the first field of its lines.
+        /// pipe-delimited lines in UTF-8). Its type is the first field of its lines.
         /// </summary>
         private int Keep(HttpListenerRequest request, string processStatus)
         {
-            string form;
-            using (var reader = new StreamReader(request.InputStream, request.ContentEncoding))
-            {
-                form = reader.ReadToEnd();
-            }
-            var fields = HttpUtility.ParseQueryString(form);
+            var fields = Form(request);
             if (fields["UserID"] == null || fields["FileName"] == null || fields["FileBytes"] == null)
             {
                 return 400;
             }
 
-            string lines = Encoding.ASCII.GetString(Convert.FromBase64String(fields["FileBytes"]));
+            string lines = Encoding.UTF8.GetString(Convert.FromBase64String(fields["FileBytes"]));
             var sender = this.Table("Users").FirstOrDefault(u => Is(u, "UserID", fields["UserID"]));
             this.StagingFiles.Add(new JsonObject
             {
@@ -197,6 +194,17 @@ namespace StandIn
                 ["Lines"] = lines,
             });
             return 200;
+        }
+
+        /// <summary>
+        /// The fields of a form posted in the request's body.
+        /// </summary>
+        private static NameValueCollection Form(HttpListenerRequest request)
+        {
+            using (var reader = new StreamReader(request.InputStream, request.ContentEncoding))
+            {
+                return HttpUtility.ParseQueryString(reader.ReadToEnd());
+            }
         }
 
         private JsonArray Table(string name)
