@@ -133,8 +133,7 @@ namespace DraneLia.Controls
 
                 if (createNewCaseFile)
                 {
-                    // Once set to "C", the indicator stays "C" for later names built by this
-                    // instance, including the one in BtnProcess_Click.
+                    // The indicator stays "C" until the next browse puts it back to "N".
                     fileTypeIndicator = "C";
                     // The name is built as case number, indicator, timestamp, version, "_", Ass or
                     // Prg plus territory, "_", user, "_", surname. For example, "000000" + "C" +
@@ -225,6 +224,15 @@ namespace DraneLia.Controls
             excelFileList = new List<ExcelFile>();
             errorFileList = new List<ErrorFile>();
 
+            // Each file starts afresh: nothing read from an earlier file or chosen for it carries over.
+            createNewCaseFile = false;
+            fileTypeIndicator = "N";
+            assesmentTerritory = progressTerritory = stockOrderTerritory = "";
+            medicalFundNumber = fileVersion = AssPrgFile = patientLastName = null;
+            lblSelectedTerritoryAssessment.Content = "Assessment: ";
+            lblSelectedTerritoryProgress.Content = "Progress: ";
+            lblSelectedTerritoryStockOrder.Content = "Stock Order: ";
+
             string errorMessage = "";
 
             Nullable<bool> result = openFileDlg.ShowDialog();
@@ -276,8 +284,8 @@ namespace DraneLia.Controls
                                 // to 5.
                                 if (row.Cells.Count() == 11 || row.Cells.Count() == 6)
                                 {
-                                    // int.Parse throws if the first cell is not a whole number.
-                                    int rowID = int.Parse(row.Cells[0].Value.ToString());
+                                    // A first cell that is not a whole number is reported below.
+                                    bool rowIDIsNumber = int.TryParse(row.Cells[0].Value.ToString(), out int rowID);
                                     string sheetName = row.Cells[1].Text;
                                     string dataGroup = row.Cells[2].Text;
                                     string label = row.Cells[3].Text;
@@ -289,6 +297,12 @@ namespace DraneLia.Controls
                                     if (value.Contains("\n"))
                                     {
                                         value = value.Replace("\n", "");
+                                    }
+
+                                    if (!rowIDIsNumber)
+                                    {
+                                        errorMessage = "Data Validation:  Row ID's Format Incorrect";
+                                        AddErrorMessageToList(rowID, sheetName, dataGroup, label, value, errorMessage);
                                     }
 
                                     if (label == "PNP" && !Routines.GetUserByMobile(value).Any())
@@ -515,9 +529,9 @@ namespace DraneLia.Controls
                                                 {
                                                     value = selectedDate.ToShortDateString();
                                                 }
-                                                else
+                                                else if (double.TryParse(value.Replace("\u00A0", ""), out double dateNumber))
                                                 {
-                                                    var convertedDate = DateTime.FromOADate(Convert.ToDouble(value.Replace("\u00A0", "")));
+                                                    var convertedDate = DateTime.FromOADate(dateNumber);
 
                                                     // The converted date is formatted to text and parsed
                                                     // back, so the stored value uses the same short date
@@ -530,6 +544,11 @@ namespace DraneLia.Controls
                                                     {
                                                         value = convertedDate.ToShortDateString();
                                                     }
+                                                }
+                                                else
+                                                {
+                                                    errorMessage = string.Format("Data Validation:  {0}'s Format Incorrect", label);
+                                                    AddErrorMessageToList(rowID, sheetName, dataGroup, label, value, errorMessage);
                                                 }
                                             }
                                         }
@@ -571,8 +590,8 @@ namespace DraneLia.Controls
 
                     if (!string.IsNullOrEmpty(assesmentTerritory))
                     {
-                        // The label content is appended to rather than replaced, so each
-                        // successful browse in this control instance adds another entry.
+                        // The territory is appended to the label's heading, which each browse
+                        // puts back.
                         lblSelectedTerritoryAssessment.Content += string.Format("{0} ({1})", Routines.GetFenbedexTerritoryName(assesmentTerritory).Name, Routines.GetFenbedexTerritoryName(assesmentTerritory).TerritoryCode);
 
                         lblSelectedTerritoryAssessment.UpdateLayout();
@@ -647,8 +666,8 @@ namespace DraneLia.Controls
         }
 
         /// <summary>
-        /// This sets caseFileNumber for the confirm step. The name built here is replaced when the
-        /// territory is confirmed, and that step uses fileTypeIndicator rather than vacOrNot.
+        /// This sets caseFileNumber and fileTypeIndicator (V or N) for the confirm step, which
+        /// replaces the name built here.
         /// </summary>
         private void Row_DoubleClick(object sender, MouseButtonEventArgs e)
         {
@@ -674,6 +693,10 @@ namespace DraneLia.Controls
                 {
                     vacImport = true;
                 }
+                else
+                {
+                    vacImport = false;
+                }
             }
 
             // With no case file, caseFileNumber is null, and string.Format renders null as empty
@@ -694,6 +717,7 @@ namespace DraneLia.Controls
 
             var currentCaseFilename = string.Format("{0}{1}{2}{3}_{4}{5}_{6}_{7}", caseFileNumber, vacOrNot, currentDate, fileVersion, AssPrgFile, fileTerritory, userName, currentPatient.LastName);
             fileName = currentCaseFilename;
+            fileTypeIndicator = vacOrNot;
 
             gridResults.Visibility = Visibility.Hidden;
             gridResults.UpdateLayout();
@@ -718,7 +742,7 @@ namespace DraneLia.Controls
                 excelFileList[110].Value = fileTerritory;
             }
 
-            // fileTypeIndicator is "N" here unless an earlier new case file set it to "C".
+            // fileTypeIndicator is "N" here, as each browse puts it back.
             var currentCaseFilename = string.Format("{0}{1}{2}{3}_{4}{5}_{6}_{7}", "000000", fileTypeIndicator, currentDate, fileVersion, AssPrgFile, fileTerritory, userName, patientLastName);
             fileName = currentCaseFilename;
 

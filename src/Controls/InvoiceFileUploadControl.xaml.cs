@@ -157,14 +157,20 @@ namespace DraneLia.Controls
                                     // the checks and the import.
                                     if (rows.Cells.Count() == 11 || rows.Cells.Count() == 6)
                                     {
-                                        // int.Parse throws FormatException if the first cell is
-                                        // not a whole number.
-                                        int cellRow = int.Parse(rows.Cells[0].Text);
+                                        // A first cell that is not a whole number rejects the
+                                        // file.
+                                        bool cellRowIsNumber = int.TryParse(rows.Cells[0].Text, out int cellRow);
                                         string cellSheetName = rows.Cells[1].Text;
                                         string cellDataGroup = rows.Cells[2].Text;
                                         string cellLabel = rows.Cells[3].Text;
                                         string cellValue = rows.Cells[4].Value;
                                         string cellLocation = rows.Cells[5].Text;
+
+                                        if (!cellRowIsNumber)
+                                        {
+                                            message = "Data Validation:  Row ID's Format Incorrect";
+                                            AddErrorMessageToList(cellRow, cellSheetName, cellDataGroup, cellLabel, cellValue, message);
+                                        }
 
                                         // Error Checking
                                         // PNP Checking
@@ -269,11 +275,11 @@ namespace DraneLia.Controls
                                             if (cellValue != "Null")
                                             {
                                                 // A 5 or 6 character value is read as an OLE
-                                                // Automation day count. double.Parse throws if those
-                                                // characters are not numeric.
+                                                // Automation day count. If those characters are not
+                                                // numeric, the format is incorrect.
                                                 if (cellValue.Length == 5 || cellValue.Length == 6)
                                                 {
-                                                    if (DateTime.TryParse(DateTime.FromOADate(double.Parse(cellValue)).ToString(), out DateTime invoiceDate) == false)
+                                                    if (double.TryParse(cellValue, out double invoiceDateNumber) == false || DateTime.TryParse(DateTime.FromOADate(invoiceDateNumber).ToString(), out DateTime invoiceDate) == false)
                                                     {
                                                         message = "Data Validation:  Invoice Date's Format Incorrect";
                                                         AddErrorMessageToList(cellRow, cellSheetName, cellDataGroup, cellLabel, cellValue, message);
@@ -303,7 +309,7 @@ namespace DraneLia.Controls
                                                     // Line dates are only validated here. The conversion
                                                     // of their stored value happens in the "Dates All"
                                                     // block below.
-                                                    if (DateTime.TryParse(DateTime.FromOADate(double.Parse(cellValue)).ToString(), out DateTime invoiceLineDate) == false)
+                                                    if (double.TryParse(cellValue, out double invoiceLineDateNumber) == false || DateTime.TryParse(DateTime.FromOADate(invoiceLineDateNumber).ToString(), out DateTime invoiceLineDate) == false)
                                                     {
                                                         message = "Data Validation:  Invoice Line Date's Format Incorrect";
                                                         AddErrorMessageToList(cellRow, cellSheetName, cellDataGroup, cellLabel, cellValue, message);
@@ -343,9 +349,9 @@ namespace DraneLia.Controls
                                                     {
                                                         cellValue = dateString.ToShortDateString();
                                                     }
-                                                    else
+                                                    else if (double.TryParse(cellValue.Replace("\u00A0", ""), out double dateNumber))
                                                     {
-                                                        DateTime dateValue = DateTime.FromOADate(Convert.ToDouble(cellValue.Replace("\u00A0", "")));
+                                                        DateTime dateValue = DateTime.FromOADate(dateNumber);
                                                         if (DateTime.TryParse(dateValue.ToString(), out DateTime invoiceLineDate))
                                                         {
                                                             cellValue = invoiceLineDate.ToShortDateString();
@@ -354,6 +360,11 @@ namespace DraneLia.Controls
                                                         {
                                                             cellValue = dateValue.ToShortDateString();
                                                         }
+                                                    }
+                                                    else
+                                                    {
+                                                        message = string.Format("Data Validation:  {0}'s Format Incorrect", cellLabel);
+                                                        AddErrorMessageToList(cellRow, cellSheetName, cellDataGroup, cellLabel, cellValue, message);
                                                     }
                                                 }
                                             }
@@ -436,13 +447,24 @@ namespace DraneLia.Controls
                         this.fileName = fileName;
 
                         // The import runs synchronously here, before the progress bar starts. A
-                        // file joins the success list only if the import returns true.
+                        // file joins the success list if the import returns true, and the failed
+                        // list otherwise.
                         bool processResult = Routines.ImportInvoiceFile(excelFileList, fileName);
                         fileProcess = processResult;
 
                         if (fileProcess)
                         {
                             fileListSuccess.Add(fileTitle);
+                        }
+                        else
+                        {
+                            lblFailedFiles.Visibility = Visibility.Visible;
+                            fileListFailed.Add(fileTitle);
+                            errorString.Append("File Name: " + fileTitle + "  File Process Failed.");
+                            errorString.Append(Environment.NewLine);
+                            lblFailedFileList.Foreground = Brushes.Red;
+                            lblFailedFileList.Content = errorString.ToString();
+                            lblFailedFileList.Visibility = Visibility.Visible;
                         }
 
                         // The worker is created on the UI thread, so its ProgressChanged handler
@@ -454,6 +476,7 @@ namespace DraneLia.Controls
                         worker.DoWork += Worker_DoWork;
                         worker.ProgressChanged += Worker_ProgressChanged;
 
+                        pgbProgress.Visibility = Visibility.Visible;
                         worker.RunWorkerAsync();
                     }
                 }

@@ -25,7 +25,7 @@ namespace DraneLia.Controls
 
 		private void BtnSupport_Click(object sender, RoutedEventArgs e)
 		{
-			MainWindow oMainWindow = new MainWindow();
+			MainWindow oMainWindow = (MainWindow)Window.GetWindow(this);
 			oMainWindow.gridLogin.Visibility = Visibility.Collapsed;
 			oMainWindow.gridLogin.UpdateLayout();
 
@@ -112,7 +112,7 @@ namespace DraneLia.Controls
 				FileName = e.Uri.AbsoluteUri,
 				UseShellExecute = true
 			};
-			Process.Start(psi);
+			Process.Start(psi)?.Dispose();
 			// Marks the navigation as handled so the hyperlink takes no further action.
 			e.Handled = true;
 		}
