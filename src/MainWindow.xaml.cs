@@ -290,13 +290,15 @@ public partial class MainWindow : Window
     #region Private Methods
 
     /// <summary>
-    /// Runs on Loaded and again after a successful login. The fixed sizes set here replace the size
-    /// restored from settings in the constructor.
+    /// Runs on Loaded and again after a successful login. The login view has a fixed size; the
+    /// signed-in view takes the size saved in settings. The handler is attached once however often
+    /// this runs, and the update prompt comes from the first check alone.
     /// </summary>
     private void Init()
     {
         try
         {
+            Globals.Exceptioned -= this.Globals_Exceptioned;
             Globals.Exceptioned += this.Globals_Exceptioned;
             this.userProfileControl.Init();
 
@@ -309,16 +311,17 @@ public partial class MainWindow : Window
 
             if (Globals.Session.HasUser)
             {
+                Globals.Exceptioned -= this.Globals_Exceptioned;
                 Globals.Exceptioned += this.Globals_Exceptioned;
 
                 this.gridLogin.Visibility = Visibility.Hidden;
                 this.gridSecured.Visibility = Visibility.Visible;
                 this.userProfileControl.Init();
 
-                this.Width = 1600;
-                this.Height = 900;
+                this.Width = Properties.Settings.Default.MainWidth;
+                this.Height = Properties.Settings.Default.MainHeight;
 
-                CheckUpdates(true, false);
+                CheckUpdates(false, false);
 
                 //check the user type
                 if (Properties.Settings.Default.UserID == 25)

@@ -47,9 +47,9 @@ namespace DraneLia
 
         #region Events
         private void BtnSubmitManualCapture_Click(object sender, RoutedEventArgs e) {
-            // The stamp depends on the current culture. Only dashes, dots, colons and spaces are
-            // removed; other separators such as "/" stay in the file name.
-            currentDate = DateTime.Now.ToString().Replace("-", "").Replace(".", "").Replace(":", "").Replace(" ", "");
+            // The stamp depends on the current culture. Dashes, dots, colons, spaces and slashes are
+            // removed, so the file name holds no separators.
+            currentDate = DateTime.Now.ToString().Replace("-", "").Replace(".", "").Replace(":", "").Replace(" ", "").Replace("/", "");
             string user = Properties.Settings.Default.Username;
             fileVersion = "Manual";
             AssPgrFile = "Ass";
@@ -58,7 +58,10 @@ namespace DraneLia
             // territory code "GP" gives "..._Manual_AssGP_...", with no separator between "Ass"
             // and the code.
             string fileName = string.Format("{0}{1}{2}_{3}_{4}{5}_{6}_{7}", "000000", "N", currentDate, fileVersion, AssPgrFile, fileTerritory, user, patientLastName);
-            Routines.ImportManualFile(manualFileList, fileName);
+            if (!Routines.ImportManualFile(manualFileList, fileName)) {
+                MessageBox.Show("File Process Failed.", "Manual Capture", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
 
             // Setting DialogResult closes a window shown with ShowDialog and returns true to the
             // caller.
@@ -186,8 +189,15 @@ namespace DraneLia
 
             // tmpIndex is the tab being entered, so case n stores the fields of tab n - 1. For
             // example, leaving the Patient tab (0) for index 1 runs SavePage1. Going back and then
-            // Next again stores that tab once more.
-            SaveData(tmpIndex, manualFileList);
+            // Next again stores that tab once more. A missing selection or date goes back to the
+            // tab that lacks it.
+            try {
+                SaveData(tmpIndex, manualFileList);
+            }
+            catch (Exception ex) when (ex is NullReferenceException || ex is InvalidOperationException) {
+                MessageBox.Show("Please choose a value in every list and the required dates.", "Manual Capture", MessageBoxButton.OK, MessageBoxImage.Warning);
+                btnPrevious_Click(sender, e);
+            }
         }
         
         private void btnPrevious_Click(object sender, RoutedEventArgs e) {
@@ -239,7 +249,7 @@ namespace DraneLia
 
         /// <summary>
         /// The try/catch blocks here and in the SavePage methods rethrow unchanged. Any failure,
-        /// such as a missing selection, reaches the Next click handler.
+        /// such as a missing selection, reaches the Next click handler, which reports it.
         /// </summary>
         private void SaveData(int indexPage, List<ManualFile> manualFileList) {
             try {

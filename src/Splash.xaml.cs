@@ -32,7 +32,7 @@ namespace DraneLia
             for (int i = 0; i < 100; i++)
             {
                 Thread.Sleep(50);
-                bgw.ReportProgress(i, string.Format("Processing Iteration {0}.", i++));
+                bgw.ReportProgress(i, string.Format("Processing Iteration {0}.", i));
             }
             bgw.ReportProgress(100, string.Format("Done Processing."));
         }
@@ -44,11 +44,11 @@ namespace DraneLia
             MainWindow main = new MainWindow();
             this.Close();
 
-            this.Title = "Login to DraneLia";
-            this.WindowStartupLocation = WindowStartupLocation.CenterScreen;
+            main.Title = "Login to DraneLia";
+            main.WindowStartupLocation = WindowStartupLocation.CenterScreen;
             this.ResizeMode = ResizeMode.NoResize;
-            this.Height = 450;
-            this.Width = 550;
+            main.Height = 450;
+            main.Width = 550;
 
             main.ISC_Grid.Visibility = Visibility.Collapsed;
             main.Invoice_Grid.Visibility = Visibility.Collapsed;

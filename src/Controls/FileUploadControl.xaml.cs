@@ -40,10 +40,10 @@ namespace DraneLia.Controls
         string caseFileNumber;
         /// <summary>
         /// This is captured once when the control is created, so every file name built by this
-        /// instance carries the same timestamp. The text follows the current culture, and only
-        /// dashes, dots, colons and spaces are removed from it.
+        /// instance carries the same timestamp. The text follows the current culture, and dashes,
+        /// dots, colons, spaces and slashes are removed from it.
         /// </summary>
-        string currentDate = DateTime.Now.ToString().Replace("-", "").Replace(".", "").Replace(":", "").Replace(" ", "");
+        string currentDate = DateTime.Now.ToString().Replace("-", "").Replace(".", "").Replace(":", "").Replace(" ", "").Replace("/", "");
         /// <summary>
         /// In this declaration only fileTypeIndicator gets "N". The other names start as null until
         /// the sheet sets them.

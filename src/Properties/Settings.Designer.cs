@@ -24,7 +24,7 @@ namespace DraneLia.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("1400")]
+        [global::System.Configuration.DefaultSettingValueAttribute("1600")]
         public double MainWidth {
             get {
                 return ((double)(this["MainWidth"]));
@@ -36,7 +36,7 @@ namespace DraneLia.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("700")]
+        [global::System.Configuration.DefaultSettingValueAttribute("900")]
         public double MainHeight {
             get {
                 return ((double)(this["MainHeight"]));
