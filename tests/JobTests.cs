@@ -150,7 +150,7 @@ namespace DraneLia.Tests
             Assert.Contains("Subject: Upload fails", message);
             Assert.Contains("The ISC upload says File Process Failed.", body);
             // Support can tell who asked and how to reach them.
-            Assert.Contains("Anna Botha", body);
+            Assert.Contains("Name: Anna Botha", body);
             Assert.Contains("anna.botha@clinic.example", body);
             Assert.Contains("0821234567", body);
         }
