@@ -1,9 +1,6 @@
 using System;
 using System.IO;
-using System.Windows;
-using System.Windows.Threading;
 using DraneLia.Models;
-using System.Windows.Media.Animation;
 
 namespace DraneLia {
     public class ExceptionEventArgs : EventArgs {

@@ -1,14 +1,10 @@
-using Newtonsoft.Json;
-using RestSharp;
 using DraneLia.Controls;
 using System;
 using System.Diagnostics;
 using System.Reflection;
 using System.Threading;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Input;
-using DraneLia.Properties;
 
 namespace DraneLia;
 

@@ -1,5 +1,4 @@
 // System Libraries
-using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -8,9 +7,7 @@ using System.Threading;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
 using System.Windows.Input;
-using System.Windows.Media;
 
 // Excel Library
 using Excel;

@@ -1,5 +1,4 @@
 using Microsoft.Win32;
-using DraneLia.Models;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
