@@ -24,7 +24,7 @@ namespace DraneLia
                 }
 
                 var plainTextBytes = Encoding.UTF8.GetBytes(file_string.ToString());
-                string imageData = Convert.ToBase64String(plainTextBytes, 0, plainTextBytes.Length);
+                string fileBytes = Convert.ToBase64String(plainTextBytes, 0, plainTextBytes.Length);
 
                 var client = new RestClient($"{Globals.ClientURL}/wapi/User/SubmitStagingFileISC");
                 var request = new RestRequest(Method.POST);
@@ -33,10 +33,9 @@ namespace DraneLia
                 request.AddParameter("UserID", Properties.Settings.Default.UserID);
 
                 request.AddParameter("FileName", fileName + ".fenbedex");
-                request.AddParameter("FileBytes", imageData);
+                request.AddParameter("FileBytes", fileBytes);
 
                 var result = client.Execute(request);
-                string json = result.Content;
 
                 if (result.StatusCode == HttpStatusCode.OK)
                 {
@@ -62,7 +61,7 @@ namespace DraneLia
                 }
 
                 var plainTextBytes = Encoding.UTF8.GetBytes(file_string.ToString());
-                string imageData = Convert.ToBase64String(plainTextBytes, 0, plainTextBytes.Length);
+                string fileBytes = Convert.ToBase64String(plainTextBytes, 0, plainTextBytes.Length);
 
                 var client = new RestClient($"{Globals.ClientURL}/wapi/User/SubmitStagingFileInvoice");
                 var request = new RestRequest(Method.POST);
@@ -71,10 +70,9 @@ namespace DraneLia
                 request.AddParameter("UserID", Properties.Settings.Default.UserID);
 
                 request.AddParameter("FileName", fileName + ".fenbedex");
-                request.AddParameter("FileBytes", imageData);
+                request.AddParameter("FileBytes", fileBytes);
 
                 var result = client.Execute(request);
-                string json = result.Content;
 
                 if (result.StatusCode == HttpStatusCode.OK)
                 {
@@ -100,7 +98,7 @@ namespace DraneLia
                 }
 
                 var plainTextBytes = Encoding.UTF8.GetBytes(file_string.ToString());
-                string imageData = Convert.ToBase64String(plainTextBytes, 0, plainTextBytes.Length);
+                string fileBytes = Convert.ToBase64String(plainTextBytes, 0, plainTextBytes.Length);
 
                 var client = new RestClient($"{Globals.ClientURL}/wapi/User/SubmitStagingFile");
                 var request = new RestRequest(Method.POST);
@@ -109,11 +107,10 @@ namespace DraneLia
                 request.AddParameter("UserID", Properties.Settings.Default.UserID);
 
                 request.AddParameter("FileName", fileName + ".fenbedex");
-                request.AddParameter("FileBytes", imageData);
+                request.AddParameter("FileBytes", fileBytes);
 
                 var result = client.Execute(request);
-                string json = result.Content;
-                
+
                 return result.StatusCode == HttpStatusCode.OK;
             }
             catch (Exception)
@@ -134,7 +131,7 @@ namespace DraneLia
                 }
 
                 var plainTextBytes = Encoding.UTF8.GetBytes(file_string.ToString());
-                string imageData = Convert.ToBase64String(plainTextBytes, 0, plainTextBytes.Length);
+                string fileBytes = Convert.ToBase64String(plainTextBytes, 0, plainTextBytes.Length);
 
                 var client = new RestClient($"{Globals.ClientURL}/wapi/User/SubmitStagingFileError");
                 var request = new RestRequest(Method.POST);
@@ -143,10 +140,9 @@ namespace DraneLia
                 request.AddParameter("UserID", Properties.Settings.Default.UserID);
 
                 request.AddParameter("FileName", fileTitle + ".fenbedex");
-                request.AddParameter("FileBytes", imageData);
+                request.AddParameter("FileBytes", fileBytes);
 
                 var result = client.Execute(request);
-                string json = result.Content;
 
                 return result.StatusCode == HttpStatusCode.OK;
             }
@@ -417,7 +413,7 @@ namespace DraneLia
                 request.AddHeader("X-Token-Key", "YOUR_API_TOKEN");
 
                 var result = client.Execute(request);
-                return result.Content.ToString().Replace("\"", "");
+                return result.Content.Replace("\"", "");
             }
             catch (Exception ex)
             {
@@ -453,7 +449,7 @@ namespace DraneLia
         {
             try
             {
-                var client = new RestClient($"{Globals.ClientURL}/wapi/User/ReloadUser?UserID={UserID.ToString()}");
+                var client = new RestClient($"{Globals.ClientURL}/wapi/User/ReloadUser?UserID={UserID}");
                 var request = new RestRequest(Method.POST);
 
                 request.AddHeader("X-Token-Key", "YOUR_API_TOKEN");
@@ -506,7 +502,7 @@ namespace DraneLia
         {
             try
             {
-                string RemoteFileName = $"{Properties.Settings.Default.ProfilePictureURL}/Handlers/GetUserProfileThumbnail.ashx?userID={userID.ToString()}";
+                string RemoteFileName = $"{Properties.Settings.Default.ProfilePictureURL}/Handlers/GetUserProfileThumbnail.ashx?userID={userID}";
 
                 using (WebClient webClient = new WebClient())
                 {
