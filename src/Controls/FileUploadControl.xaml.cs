@@ -29,10 +29,7 @@ namespace DraneLia.Controls
         string assesmentTerritory = "";
         string progressTerritory = "";
         string stockOrderTerritory = "";
-        /// <summary>
-        /// new Guid() is the same value as Guid.Empty.
-        /// </summary>
-        Guid patientID = new Guid();
+        Guid patientID = Guid.Empty;
         Guid caseFileID = Guid.Empty;
         string caseFileNumber;
         /// <summary>
@@ -136,14 +133,12 @@ namespace DraneLia.Controls
                     // Prg plus territory, "_", user, "_", surname. For example, "000000" + "C" +
                     // timestamp + "V2" + "_Ass" + "ABC" + "_user_<surname>". The six zeros stand
                     // in for a case number that does not exist yet.
-                    var currentCaseFilename = string.Format("{0}{1}{2}{3}_{4}{5}_{6}_{7}", "000000", fileTypeIndicator, currentDate, fileVersion, AssPrgFile, fileTerritory, userName, patientLastName);
-                    fileName = currentCaseFilename;
+                    fileName = string.Format("{0}{1}{2}{3}_{4}{5}_{6}_{7}", "000000", fileTypeIndicator, currentDate, fileVersion, AssPrgFile, fileTerritory, userName, patientLastName);
 
                     // The import runs synchronously here, before the worker starts. The progress
                     // bar only paces the display, and fileProcess already holds the outcome when
                     // the bar reaches 100.
-                    bool importFileStatus = Routines.ImportISCFile(excelFileList, fileName);
-                    fileProcess = importFileStatus;
+                    fileProcess = Routines.ImportISCFile(excelFileList, fileName);
 
                     var worker = new BackgroundWorker { WorkerReportsProgress = true };
                     worker.DoWork += Worker_DoWork;
@@ -154,11 +149,9 @@ namespace DraneLia.Controls
                 else if (patientList.Any())
                 {
                     // caseFileNumber comes from the patient row that was double-clicked.
-                    var currentCaseFilename = string.Format("{0}{1}{2}{3}_{4}{5}_{6}_{7}", caseFileNumber, fileTypeIndicator, currentDate, fileVersion, AssPrgFile, fileTerritory, userName, patientLastName);
-                    fileName = currentCaseFilename;
+                    fileName = string.Format("{0}{1}{2}{3}_{4}{5}_{6}_{7}", caseFileNumber, fileTypeIndicator, currentDate, fileVersion, AssPrgFile, fileTerritory, userName, patientLastName);
 
-                    bool importFileStatus = Routines.ImportISCFile(excelFileList, fileName);
-                    fileProcess = importFileStatus;
+                    fileProcess = Routines.ImportISCFile(excelFileList, fileName);
 
                     var worker = new BackgroundWorker { WorkerReportsProgress = true };
                     worker.DoWork += Worker_DoWork;
@@ -204,7 +197,7 @@ namespace DraneLia.Controls
 
         private void BtnBrowse_Click(object sender, RoutedEventArgs e)
         {
-            bool dataStructubreIsCorrect = false;
+            bool dataStructureIsCorrect = false;
             bool briretixCustomer = false;
             bool pnpProgressAvailable = false;
 
@@ -250,26 +243,26 @@ namespace DraneLia.Controls
                     {
                         if (sheet.NumberOfColumns == 11)
                         {
-                            dataStructubreIsCorrect = true;
+                            dataStructureIsCorrect = true;
                         }
                         else
                         {
-                            dataStructubreIsCorrect = false;
+                            dataStructureIsCorrect = false;
                         }
                     }
                     else if (sheet.Rows.Count() == 73 || sheet.Rows.Count() == 74)
                     {
-                        dataStructubreIsCorrect = true;
+                        dataStructureIsCorrect = true;
                         errorMessage = "Can't Process Invoices here.  Please use the Invoice Uploader.";
 
                         AddErrorMessageToList(0, "Main", "File", "Row Count", excelFileList.Count.ToString(), errorMessage);
                     }
                     else
                     {
-                        dataStructubreIsCorrect = false;
+                        dataStructureIsCorrect = false;
                     }
 
-                    if (dataStructubreIsCorrect)
+                    if (dataStructureIsCorrect)
                     {
                         foreach (var row in sheet.Rows)
                         {
@@ -388,7 +381,7 @@ namespace DraneLia.Controls
                                             // Non-breaking spaces are removed so that the length
                                             // and leading-zero checks, and the later patient
                                             // search, see only the digits.
-                                            medicalFundNumber = value.ToString().Replace("\u00A0", ""); ;
+                                            medicalFundNumber = value.Replace("\u00A0", "");
                                             value = medicalFundNumber;
 
                                             if (briretixCustomer)
@@ -465,11 +458,11 @@ namespace DraneLia.Controls
                                     if (sheetName == "StockOrder" && label == "Lines" && value != "Null")
                                     {
                                         // Guid.Parse throws if a stock line value is not a GUID.
-                                        StockListResult result2 = Routines.CheckActiveStock(Guid.Parse(value));
+                                        StockListResult stockItem = Routines.CheckActiveStock(Guid.Parse(value));
 
-                                        if (!result2.IsActive)
+                                        if (!stockItem.IsActive)
                                         {
-                                            errorMessage = string.Format("Data Validation:  Stock Item {0} Is Not Active.", result2.DisplayName);
+                                            errorMessage = string.Format("Data Validation:  Stock Item {0} Is Not Active.", stockItem.DisplayName);
 
                                             AddErrorMessageToList(rowID, sheetName, dataGroup, label, value, errorMessage);
                                         }
@@ -570,7 +563,7 @@ namespace DraneLia.Controls
                 }
 
                 // The count shown is the number of rows read before the check failed.
-                if (!dataStructubreIsCorrect)
+                if (!dataStructureIsCorrect)
                 {
                     errorMessage = "File Corrupt, File do not contain complete set of Data, can't Process.";
 
@@ -669,12 +662,11 @@ namespace DraneLia.Controls
         private void Row_DoubleClick(object sender, MouseButtonEventArgs e)
         {
             DataGridRow row = sender as DataGridRow;
-            var currentPatient = new PatientResult();
-            currentPatient = (PatientResult)row.Item;
+            var currentPatient = (PatientResult)row.Item;
             patientID = currentPatient.PatientID;
             caseFileID = currentPatient.CaseFileID;
 
-            var caseFile = Routines.GetCaseFile((Guid)caseFileID);
+            var caseFile = Routines.GetCaseFile(caseFileID);
 
             if (caseFile == null)
             {
@@ -712,8 +704,7 @@ namespace DraneLia.Controls
                 vacOrNot = "N";
             }
 
-            var currentCaseFilename = string.Format("{0}{1}{2}{3}_{4}{5}_{6}_{7}", caseFileNumber, vacOrNot, currentDate, fileVersion, AssPrgFile, fileTerritory, userName, currentPatient.LastName);
-            fileName = currentCaseFilename;
+            fileName = string.Format("{0}{1}{2}{3}_{4}{5}_{6}_{7}", caseFileNumber, vacOrNot, currentDate, fileVersion, AssPrgFile, fileTerritory, userName, currentPatient.LastName);
             fileTypeIndicator = vacOrNot;
 
             gridResults.Visibility = Visibility.Hidden;
@@ -740,11 +731,9 @@ namespace DraneLia.Controls
             }
 
             // fileTypeIndicator is "N" here, as each browse puts it back.
-            var currentCaseFilename = string.Format("{0}{1}{2}{3}_{4}{5}_{6}_{7}", "000000", fileTypeIndicator, currentDate, fileVersion, AssPrgFile, fileTerritory, userName, patientLastName);
-            fileName = currentCaseFilename;
+            fileName = string.Format("{0}{1}{2}{3}_{4}{5}_{6}_{7}", "000000", fileTypeIndicator, currentDate, fileVersion, AssPrgFile, fileTerritory, userName, patientLastName);
 
-            bool importFileStatus = Routines.ImportISCFile(excelFileList, fileName);
-            fileProcess = importFileStatus;
+            fileProcess = Routines.ImportISCFile(excelFileList, fileName);
 
             var worker = new BackgroundWorker { WorkerReportsProgress = true };
             worker.DoWork += Worker_DoWork;

@@ -146,24 +146,24 @@ namespace DraneLia.Controls
                         }
                         if (isValidInvoice)
                         {
-                            foreach (var rows in worksheet.Rows)
+                            foreach (var row in worksheet.Rows)
                             {
                                 // Skips blank rows and the header row, whose first cell is the
                                 // text "RowID".
-                                if (rows.Cells[0] != null && rows.Cells[0].Text != "" && rows.Cells[0].Text != "RowID")
+                                if (row.Cells[0] != null && row.Cells[0].Text != "" && row.Cells[0].Text != "RowID")
                                 {
                                     // Rows with any other cell count are silently left out of both
                                     // the checks and the import.
-                                    if (rows.Cells.Count() == 11 || rows.Cells.Count() == 6)
+                                    if (row.Cells.Count() == 11 || row.Cells.Count() == 6)
                                     {
                                         // A first cell that is not a whole number rejects the
                                         // file.
-                                        bool cellRowIsNumber = int.TryParse(rows.Cells[0].Text, out int cellRow);
-                                        string cellSheetName = rows.Cells[1].Text;
-                                        string cellDataGroup = rows.Cells[2].Text;
-                                        string cellLabel = rows.Cells[3].Text;
-                                        string cellValue = rows.Cells[4].Value;
-                                        string cellLocation = rows.Cells[5].Text;
+                                        bool cellRowIsNumber = int.TryParse(row.Cells[0].Text, out int cellRow);
+                                        string cellSheetName = row.Cells[1].Text;
+                                        string cellDataGroup = row.Cells[2].Text;
+                                        string cellLabel = row.Cells[3].Text;
+                                        string cellValue = row.Cells[4].Value;
+                                        string cellLocation = row.Cells[5].Text;
 
                                         if (!cellRowIsNumber)
                                         {
@@ -254,7 +254,7 @@ namespace DraneLia.Controls
                                             {
                                                 // Non-breaking spaces copied in from the sheet are
                                                 // removed before the case-file lookup.
-                                                medicalFundNumber = cellValue.ToString().Replace("\u00A0", "");
+                                                medicalFundNumber = cellValue.Replace("\u00A0", "");
                                                 if (Routines.GetCaseFileByMedicalFund(medicalFundNumber) == null)
                                                 {
                                                     // With no case file found, the generated file name
@@ -344,9 +344,9 @@ namespace DraneLia.Controls
                                                 }
                                                 else
                                                 {
-                                                    if (DateTime.TryParse(cellValue, out DateTime dateString))
+                                                    if (DateTime.TryParse(cellValue, out DateTime date))
                                                     {
-                                                        cellValue = dateString.ToShortDateString();
+                                                        cellValue = date.ToShortDateString();
                                                     }
                                                     else if (double.TryParse(cellValue.Replace("\u00A0", ""), out double dateNumber))
                                                     {
@@ -442,14 +442,12 @@ namespace DraneLia.Controls
                         // The name follows the pattern caseFile_stamp+Version_Inv_user_lastName.
                         // For example, case file "000000" and version cell "2" give
                         // "000000_{stamp}V2_Inv_{user}_{lastName}".
-                        string fileName = string.Format("{0}_{1}{2}_Inv_{3}_{4}", caseFileNumber,currentDate, fileVersion, userName, patientLastName);
-                        this.fileName = fileName;
+                        fileName = string.Format("{0}_{1}{2}_Inv_{3}_{4}", caseFileNumber,currentDate, fileVersion, userName, patientLastName);
 
                         // The import runs synchronously here, before the progress bar starts. A
                         // file joins the success list if the import returns true, and the failed
                         // list otherwise.
-                        bool processResult = Routines.ImportInvoiceFile(excelFileList, fileName);
-                        fileProcess = processResult;
+                        fileProcess = Routines.ImportInvoiceFile(excelFileList, fileName);
 
                         if (fileProcess)
                         {
