@@ -17,7 +17,7 @@ namespace DraneLia
         /// </summary>
         string currentDate;
         string fileVersion;
-        string AssPgrFile;
+        string AssPrgFile;
         string fileTerritory;
         string patientLastName;
         List<ManualFile> manualFileList;
@@ -31,14 +31,14 @@ namespace DraneLia
         public ManualCaptureWindow(Guid patientID) {
             InitializeComponent();
 
-            buttonClose.Click += new System.Windows.RoutedEventHandler(this.ButtonClose_Click);
-            btnPrevious.Click += new System.Windows.RoutedEventHandler(this.btnPrevious_Click);
-            btnNext.Click += new System.Windows.RoutedEventHandler(this.btnNext_Click);
-            btnSubmitManualCapture.Click += new System.Windows.RoutedEventHandler(this.BtnSubmitManualCapture_Click);
+            buttonClose.Click += this.ButtonClose_Click;
+            btnPrevious.Click += this.btnPrevious_Click;
+            btnNext.Click += this.btnNext_Click;
+            btnSubmitManualCapture.Click += this.BtnSubmitManualCapture_Click;
 
             Init(patientID);
 
-            this.Loaded += new System.Windows.RoutedEventHandler(this.ManualCaptureWindow_Loaded);
+            this.Loaded += this.ManualCaptureWindow_Loaded;
             cbLocation.SelectionChanged += CbLocation_SelectionChanged;
             cbMedicalFund.SelectionChanged += CbMedicalFund_SelectionChanged;
         }
@@ -52,12 +52,12 @@ namespace DraneLia
             currentDate = DateTime.Now.ToString().Replace("-", "").Replace(".", "").Replace(":", "").Replace(" ", "").Replace("/", "");
             string user = Properties.Settings.Default.Username;
             fileVersion = "Manual";
-            AssPgrFile = "Ass";
+            AssPrgFile = "Ass";
 
             // The shape is "000000N<stamp>_Manual_Ass<territory code>_<user>_<SURNAME>". A
             // territory code "GP" gives "..._Manual_AssGP_...", with no separator between "Ass"
             // and the code.
-            string fileName = string.Format("{0}{1}{2}_{3}_{4}{5}_{6}_{7}", "000000", "N", currentDate, fileVersion, AssPgrFile, fileTerritory, user, patientLastName);
+            string fileName = string.Format("{0}{1}{2}_{3}_{4}{5}_{6}_{7}", "000000", "N", currentDate, fileVersion, AssPrgFile, fileTerritory, user, patientLastName);
             if (!Routines.ImportManualFile(manualFileList, fileName)) {
                 MessageBox.Show("File Process Failed.", "Manual Capture", MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
@@ -68,7 +68,7 @@ namespace DraneLia
             this.DialogResult = true;
             this.Close();
         }
-        private void CbMedicalFund_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e) {
+        private void CbMedicalFund_SelectionChanged(object sender, SelectionChangedEventArgs e) {
             // The selected fund's ID is compared as a string. This one ID shows the extra text box
             // and relabels the number field. Hidden, unlike Collapsed, keeps the row's space in
             // the layout.

@@ -11,7 +11,7 @@ namespace DraneLia
             InitializeComponent();
 
             BackgroundWorker bgw = new BackgroundWorker();
-            bgw.RunWorkerCompleted += Bgw_RunWorkerCompleted; ;
+            bgw.RunWorkerCompleted += Bgw_RunWorkerCompleted;
             bgw.WorkerReportsProgress = true;
             bgw.DoWork += Bgw_DoWork;
             bgw.ProgressChanged += Bgw_ProgressChanged;
@@ -28,13 +28,13 @@ namespace DraneLia
             Thread.Sleep(1000);
 
             BackgroundWorker bgw = sender as BackgroundWorker;
-            bgw.ReportProgress(0, string.Format("Processing Iteration 1."));
+            bgw.ReportProgress(0, "Processing Iteration 1.");
             for (int i = 0; i < 100; i++)
             {
                 Thread.Sleep(50);
                 bgw.ReportProgress(i, string.Format("Processing Iteration {0}.", i));
             }
-            bgw.ReportProgress(100, string.Format("Done Processing."));
+            bgw.ReportProgress(100, "Done Processing.");
         }
 
         private void Bgw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)

@@ -40,7 +40,7 @@ namespace DraneLia
                         // UriKind.Absolute throws if StuffFolder is a relative path. That throw
                         // also skips the three text lines below, because they come after it in the
                         // same try.
-                        System.Uri fileUri = new Uri(Globals.StuffFolder + "\\" + Globals.Session.UserProfileFileName, UriKind.Absolute);
+                        Uri fileUri = new Uri(Globals.StuffFolder + "\\" + Globals.Session.UserProfileFileName, UriKind.Absolute);
                         this.imageProfile.Source = new BitmapImage(fileUri);
                     }
                 }
