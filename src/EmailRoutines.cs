@@ -19,15 +19,15 @@ namespace DraneLia
             try
             {
                 //Create SMTP client
-                using System.Net.Mail.SmtpClient emailClient = new System.Net.Mail.SmtpClient();
+                using SmtpClient emailClient = new SmtpClient();
                 emailClient.Host = emailHost;
                 
-                emailClient.DeliveryMethod = System.Net.Mail.SmtpDeliveryMethod.Network;
+                emailClient.DeliveryMethod = SmtpDeliveryMethod.Network;
                 emailClient.Port = emailPort;
                 emailClient.Credentials = new System.Net.NetworkCredential(emailUsername, emailPassword);
 
                 //Specify senders e-mail address.
-                System.Net.Mail.MailAddress emailFrom = new System.Net.Mail.MailAddress(emailFromAddress, emailFromDisplayName);
+                MailAddress emailFrom = new MailAddress(emailFromAddress, emailFromDisplayName);
 
                 StringBuilder sb = new StringBuilder();
                 
